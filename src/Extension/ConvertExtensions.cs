@@ -12,9 +12,8 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Extension
         /// </summary>
         internal static string ToCentsString(this decimal sum, string format = null)
         {
-            // For example, 12.34 with "D6" gives "001234". ToInt64 drops any fraction left after
-            // rounding, so 1234.5 cents becomes 1234.
-            return decimal.ToInt64(Math.Round(sum * 100, 2, MidpointRounding.AwayFromZero))
+            // For example, 12.34 with "D6" gives "001234", and 12.345 gives "1235".
+            return decimal.ToInt64(Math.Round(sum * 100, 0, MidpointRounding.AwayFromZero))
                 .ToString(format);
         }
 

@@ -58,7 +58,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Extension
                 var idSku = productNum.PadLeft(_maxLengthBarcode, '0');//идентификатор товара
                 // код ПЛУ, по которому можно найти запись в «Конфигуратор.exe», не передавать (=0000)
                 var amgTare = "0";//Тара (0 – нет)
-                var typeProduct = "B000"; //тип продукта, если весовой=B000, если штучный=0000
+                var typeProduct = product.UseBalanceForSell ? "B000" : "0000"; //тип продукта, если весовой=B000, если штучный=0000
                 // This is "P" for every product; only positionsTypeOfSale changes with
                 // UseBalanceForSell.
                 var fromHelmacWeight = _weightGoods;//Вес от машины (P-вес, C-штуки)
@@ -74,12 +74,12 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Extension
                 // longer barcodes stay longer.
                 barcodeEan = barcodeEan.PadLeft(_maxLengthEANCODE, '0');
                 var idGoods = "00"; // Идентификатор товара (если 0, то track)
-                // The argument order is the record layout. Fields are joined without quoting, so
-                // the columns stay aligned only when no field contains a comma.
+                // The argument order is the record layout. A name part with a comma is quoted, so
+                // the columns stay aligned.
                 var convertedProduct = string.Join(",",
                         productNum,
-                        productName,
-                        descriptionOfProducts,
+                        ToCsvField(productName),
+                        ToCsvField(descriptionOfProducts),
                         positionsTypeOfSale,//Признак позиции 1
                         priceProduct,//цена
                         partialRemainingAmt,//частичный остаток в сутках
@@ -107,5 +107,11 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Extension
                 throw;
             }
         }
+
+        /// <summary>
+        /// Поле с запятой берётся в кавычки, кавычки внутри удваиваются
+        /// </summary>
+        private static string ToCsvField(string value) =>
+            value.Contains(",") ? $"\"{value.Replace("\"", "\"\"")}\"" : value;
     }
 }

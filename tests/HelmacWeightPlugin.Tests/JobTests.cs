@@ -20,7 +20,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Tests
 
         public JobTests()
         {
-            _host.SetProducts(new[] { _cheese, _bun });
+            _host.SetProducts(new[] { new Product { Name = "Без кода" }, _cheese, _bun });
             _plugin = new WeightPlugin();
         }
 
@@ -58,7 +58,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Tests
         }
 
         [Fact]
-        public void CultureChangeWithoutCulturesTakesThoseOfTheTerminal()
+        public void CultureChangeTakesTheNewCultureOrWithoutItThoseOfTheTerminal()
         {
             var culture = Thread.CurrentThread.CurrentCulture;
             var uiCulture = Thread.CurrentThread.CurrentUICulture;
@@ -72,6 +72,10 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Tests
 
                 Assert.Equal("ru-RU", Thread.CurrentThread.CurrentCulture.Name);
                 Assert.Equal("de-DE", Thread.CurrentThread.CurrentUICulture.Name);
+
+                _host.ChangeCulture(new CultureInfo("en-US"), new CultureInfo("fr-FR"));
+                Assert.Equal("fr-FR", Thread.CurrentThread.CurrentCulture.Name);
+                Assert.Equal("fr-FR", Thread.CurrentThread.CurrentUICulture.Name);
             }
             finally
             {

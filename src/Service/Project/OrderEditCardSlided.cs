@@ -87,7 +87,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
                 }
 
                 _log.DebugInfo($"product.FullName {product.FullName}");
-                AddProductToOrder(order, os, qrCodeHelmacWeight, product);
+                AddProductToOrder(order, os, qrCodeHelmacWeight, product, errors);
                 // The order is read again after each submit so the next code is added against the
                 // order as it now stands.
                 order = _contextWrapper.Operation.TryGetOrderById(order.Id);
@@ -105,14 +105,14 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
         }
 
         private void AddProductToOrder(IOrder order, IOperationService os, QrCodeHelmacWeight qrCodeHelmacWeight,
-            IProduct product)
+            IProduct product, StringBuilder errors)
         {
             _log.StartMethod("");
             try
             {
                 var credentials = os.GetDefaultCredentials();
                 // The item goes to the last guest. An order with no guests makes Last throw, and
-                // that code is then skipped with only a debug log entry.
+                // that code is then reported in the error popup.
                 var guest = order.Guests.Last();
                 var productScale = product.Scale?.DefaultSize;
                 IEditSession editSession = os.CreateEditSession();
@@ -127,9 +127,8 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
             }
             catch (Exception e)
             {
-                // Failures here are only logged. They are not added to the error popup shown to
-                // the user.
                 _log.DebugError(e);
+                errors.AppendLine(string.Join(", ", e.Message, product.FullName));
             }
 
             _log.FinishMethod("");
@@ -172,9 +171,8 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
 
             result.Add(track2 + "\n");
 
-            // Every block plus its "\n" must hold at least 16 characters, or Substring throws and
-            // GetSplitTrack2 discards all codes. An empty track fails this too.
-            return result.Select(x => x.Substring(0, _qrCodeLength).Trim()).ToList();
+            // A block shorter than 16 characters with its "\n" is taken whole, and Parse reports it.
+            return result.Select(x => x.Substring(0, Math.Min(_qrCodeLength, x.Length)).Trim()).ToList();
         }
 
         private IProduct? GetProduct(IReadOnlyList<IProduct> products, string fastCode)
@@ -200,7 +198,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
             string normalizedCode = fastCode.TrimStart('0');
 
             return products
-                .FirstOrDefault(x => x.FastCode.TrimStart('0') == normalizedCode);
+                .FirstOrDefault(x => x.FastCode?.TrimStart('0') == normalizedCode);
         }
 
         private void CallBackRefreshProducts(IViewManager vm, IReceiptPrinter printer)

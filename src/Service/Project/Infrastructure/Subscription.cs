@@ -25,6 +25,10 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project.Infrastructure
         private IOrderEditCardSlided _editCardSlided;
         private readonly CompositeDisposable _subscriptions;
         private readonly IPluginContextWrapper _pluginContext;
+        /// <summary>
+        /// Application создан плагином; только такой плагин и останавливает
+        /// </summary>
+        private static bool _applicationCreated;
 
         #endregion
 
@@ -63,7 +67,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project.Infrastructure
             _subscriptions.Add(_pluginContext.Notification.OrderEditCardSlided.Subscribe(x =>
                 _editCardSlided.EditCardSlided(x.cardInput, x.order, x.operationService, x.viewManager)));
 
-            _subscriptions.Add(_pluginContext.Notification.CurrentCultureChanged.Subscribe(xc => { InitLocalization(xc.previousCulture, xc.currentCulture); }));
+            _subscriptions.Add(_pluginContext.Notification.CurrentCultureChanged.Subscribe(xc => { InitLocalization(xc.currentCulture, xc.currentCulture); }));
         }
 
         private void Unsubscribe()
@@ -105,13 +109,17 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project.Infrastructure
             uiThread.Start();
             // Blocks until Startup fires, so Application.Current is set when Start returns.
             uiThreadStartedSignal.WaitOne();
+            _applicationCreated = true;
         }
 
         private static void ShutdownUiDispatcher()
         {
-            // Queues a shutdown without waiting for it. This applies to any current Application,
-            // including one that existed before Start.
-            Application.Current?.Dispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
+            // Queues a shutdown without waiting for it. An Application that existed before Start
+            // is not the plugin's and stays.
+            if (_applicationCreated)
+            {
+                Application.Current?.Dispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
+            }
            
         }
 
