@@ -73,16 +73,14 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
                 _log.DebugInfo(nameof(qrCodeHelmacWeight), qrCodeHelmacWeight);
                 if (!qrCodeHelmacWeight.IsValid)
                 {
-                    string message = string.Join(", ", qrCodeHelmacWeight.ErrorMessage, str);
-                    errors.AppendLine(message);
+                    errors.AppendLine(string.Join(", ", qrCodeHelmacWeight.ErrorMessage, str));
                     continue;
                 }
 
                 var product = GetProduct(_products, qrCodeHelmacWeight.FastCode);
                 if (product == null)
                 {
-                    string message = string.Join(", ", Language.ProductNotFound, qrCodeHelmacWeight.FastCode);
-                    errors.AppendLine(message);
+                    errors.AppendLine(string.Join(", ", Language.ProductNotFound, qrCodeHelmacWeight.FastCode));
                     continue;
                 }
 
@@ -120,7 +118,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project
                 // GramsToAmount.
                 var amount = product.UseBalanceForSell
                     ? qrCodeHelmacWeight.Weight
-                    : (decimal)qrCodeHelmacWeight.Weight.GramsToAmount();
+                    : qrCodeHelmacWeight.Weight.GramsToAmount();
                 editSession
                     .AddOrderProductItem(amount, product, order, guest, productScale, OrderItemCourse.Unset, qrCodeHelmacWeight.Price);
                 os.SubmitChanges(editSession, credentials);

@@ -92,8 +92,7 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Service.Project.Validators
                     continue;
                 }
 
-                bool result = propertyInf.CustomAttributes.Any(a => a.AttributeType.Name == _configAttribute);
-                if (result)
+                if (propertyInf.CustomAttributes.Any(a => a.AttributeType.Name == _configAttribute))
                 {
                     // An optional property is logged as a warning but never fails the check.
                     _log.DebugWarn(name + " " + _logNullMessage);
