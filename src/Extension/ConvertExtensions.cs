@@ -20,15 +20,15 @@ namespace Resto.Front.Api.HelmacWeightPlugin.Extension
         /// <summary>
         /// Конвертирует строку вес из граммов в килограммы
         /// </summary>
-        internal static decimal GramsToKilograms(this string sum)
+        internal static decimal GramsToKilograms(this string weight)
         {
-            if (string.IsNullOrEmpty(sum) || sum.Equals("0"))
+            if (string.IsNullOrEmpty(weight) || weight.Equals("0"))
             {
                 return decimal.Zero;
             }
 
             // Input that does not parse gives zero rather than throwing; "001250" gives 1.25.
-            if (!decimal.TryParse(sum, out decimal result)) return decimal.Zero;
+            if (!decimal.TryParse(weight, out decimal result)) return decimal.Zero;
 
             return result / 1000;
         }
